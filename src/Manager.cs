@@ -23,7 +23,7 @@ public class Manager : MonoBehaviour
      void setupPool() 
 	 {
          for (int x=0;x<startingPoolSize;x++) {
-             CreateObject(false);
+             inactiveList.Add(Instantiate(goPrefab) as GameObject);
          }
      }
 
