@@ -174,10 +174,10 @@ public static class Host {
 	public static void Frame(float dt) {
 		Time.deltaTime = dt;
 		Time.time += dt;
-		foreach (Component c in Live())
+		foreach (Component c in Live<Component>())
 			if (started.Add(c))
 				Send(c, "Start");
-		List<Component> running = Live().FindAll(started.Contains);
+		List<Component> running = Live<Component>().FindAll(started.Contains);
 		foreach (Component c in running)
 			Send(c, "Update");
 		foreach (Call call in invokes.ToArray()) {
@@ -188,10 +188,7 @@ public static class Host {
 				Send(call.target, call.method);
 			}
 		}
-		List<Collider> colliders = new List<Collider>();
-		foreach (Component c in Live())
-			if (c is Collider)
-				colliders.Add((Collider)c);
+		List<Collider> colliders = Live<Collider>();
 		HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
 		for (int i = 0; i < colliders.Count; i++) {
 			for (int j = i + 1; j < colliders.Count; j++) {
@@ -232,11 +229,13 @@ public static class Host {
 				Send(c, "Awake");
 	}
 
-	internal static List<Component> Live() {
-		List<Component> all = new List<Component>();
+	internal static List<T> Live<T>() where T : Component {
+		List<T> all = new List<T>();
 		foreach (GameObject go in scene)
 			if (go.active)
-				all.AddRange(go.components);
+				foreach (Component c in go.components)
+					if (c is T)
+						all.Add((T)c);
 		return all;
 	}
 
@@ -378,9 +377,8 @@ public static class Physics {
 	/// </summary>
 	public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) {
 		hitInfo = new RaycastHit();
-		foreach (Component c in Host.Live()) {
-			Collider col = c as Collider;
-			if (col == null || (layerMask & (1 << col.gameObject.layer)) == 0)
+		foreach (Collider col in Host.Live<Collider>()) {
+			if ((layerMask & (1 << col.gameObject.layer)) == 0)
 				continue;
 			Vector3 toCentre = col.transform.position - ray.origin;
 			float along = Vector3.Dot(toCentre, ray.direction);
@@ -448,10 +446,8 @@ public class Camera : Behaviour {
 
 	public static Camera main {
 		get {
-			foreach (Component c in Host.Live())
-				if (c is Camera)
-					return (Camera)c;
-			return null;
+			List<Camera> cameras = Host.Live<Camera>();
+			return cameras.Count > 0 ? cameras[0] : null;
 		}
 	}
 }
