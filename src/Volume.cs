@@ -89,11 +89,11 @@ public class Volume : MonoBehaviour {
 	{
 		if (sfxSlider) {
 			sfxSlider.Value = sfxVolume;
-			sfxSlider.AddValueChangedDelegate (MyDelegate);
+			sfxSlider.AddValueChangedDelegate (SliderChanged);
 		}
 		if (musicSlider) {
 			musicSlider.Value = musicVolume;
-			musicSlider.AddValueChangedDelegate (MyDelegate);
+			musicSlider.AddValueChangedDelegate (SliderChanged);
 		}
 	}
 
@@ -149,7 +149,7 @@ public class Volume : MonoBehaviour {
 	/// <summary>
 	/// Every slider change is applied and saved immediately.
 	/// </summary>
-	private void MyDelegate(IUIObject obj) 
+	private void SliderChanged(IUIObject obj) 
 	{
 
 		if( obj == sfxSlider)
