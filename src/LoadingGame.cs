@@ -7,13 +7,13 @@ public class LoadingGame : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-	float tmp;
+	float progress;
 		// Progress averages this level and the next one, so the bar reaches 100% only when both
 		// have streamed.
-		tmp = (Application.GetStreamProgressForLevel (nextLevel) + Application.GetStreamProgressForLevel (nextLevel+1)) / 2;
+		progress = (Application.GetStreamProgressForLevel (nextLevel) + Application.GetStreamProgressForLevel (nextLevel+1)) / 2;
 
-		progressBar.Value = tmp;
-		progressBar.Text = tmp.ToString("00.0%");
+		progressBar.Value = progress;
+		progressBar.Text = progress.ToString("00.0%");
 
 		// Loads nextLevel only once nextLevel+1 can also load.
 		if (Application.CanStreamedLevelBeLoaded (nextLevel+1)) {

@@ -21,12 +21,12 @@ public class MousePointer : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		Vector3 temp;
-		temp = Input.mousePosition;
+		Vector3 mousePosition;
+		mousePosition = Input.mousePosition;
 		// Clamped to the screen size read in Start, which keeps the crosshair on screen; a later
 		// resize is not picked up.
-		mx = Mathf.Clamp(temp.x,0,screenWidth);
-		my = Mathf.Clamp(temp.y,0,screenHeight);
+		mx = Mathf.Clamp(mousePosition.x,0,screenWidth);
+		my = Mathf.Clamp(mousePosition.y,0,screenHeight);
 		crossHairsPos = new Vector3(mx,my,1);
 		crossHairs.PositionOnScreen(crossHairsPos);
 	}

@@ -58,8 +58,8 @@ public class ThePlayer : MonoBehaviour {
 		// "Score".
 		if( IsConnectedAndGetName() && title!= "Guest" && score>0)
 		{
-			string version = Game.use.GetModeCode();
-			Kongregate.SubmitStat(version + "Score", score);
+			string modeCode = Game.use.GetModeCode();
+			Kongregate.SubmitStat(modeCode + "Score", score);
 		}
 	}
 }
