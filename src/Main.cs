@@ -8,7 +8,7 @@ public class Main : MonoBehaviour {
 
 	private void Start()
 	{
-		float aspect = (float)Screen.height / (float)Screen.width;
+		float aspect = (float)Screen.height / Screen.width;
 		// A height/width above 0.666 widens the view to 70, e.g. 480/640 = 0.75.
 		if( aspect > defaultAspectRatio )
 		{

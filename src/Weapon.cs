@@ -76,7 +76,7 @@ public class Weapon : MonoBehaviour {
 					newRay.direction = Quaternion.Euler (xAccuracy, yAccuracy, zAccuracy) * ray.direction;
 				}
 				// A ray that misses leaves its entry at default values.
-				Physics.Raycast (newRay, out hits [i], maxRange, (int)canHit);
+				Physics.Raycast (newRay, out hits [i], maxRange, canHit);
 			}
 		
 			sfxShooting.PlayOneShot(sfxShooting.audio.clip);
